@@ -1,0 +1,18 @@
+/// <summary>
+/// Build values written into the manifest and project settings by AndroidMainfestScript.
+/// </summary>
+public class AndroidMainfestConfig  {
+
+    public static bool islandscape = false;
+
+    public static string companeName = "aaaaaaaaaaa";
+    public static string productName = "aaaaaaaaaaa";
+    public static string packageName = "com.misatra.wdjmwj";
+    public static string umentKey = "aaaaaaaaaaa";
+
+
+    public static string chinese_productName = "aaaaaaaaaaa";
+    public static string chinese_packageName = "aaaaaaaaaaa";
+    public static string chinese_umentKey = "aaaaaaaaaaa";
+
+}

@@ -1,0 +1,155 @@
+using System.Text.RegularExpressions;
+using System.IO;
+using UnityEngine;
+
+public class AndroidMainfestScript
+{
+
+    private static AndroidMainfestScript _instance;
+
+    public static AndroidMainfestScript getInstance()
+    {
+        if (_instance == null)
+        {
+            _instance = new AndroidMainfestScript();
+        }
+        return _instance;
+    }
+
+    /// <summary>
+    /// Copied from the config when the singleton is built, so later config changes are not seen.
+    /// </summary>
+    public bool islandscape = AndroidMainfestConfig.islandscape;
+    public string companeName = AndroidMainfestConfig.companeName;
+    public string productName = AndroidMainfestConfig.productName;
+    public string packageName = AndroidMainfestConfig.packageName;
+    public string umentKey = AndroidMainfestConfig.umentKey;
+
+
+    public string chinese_productName = AndroidMainfestConfig.chinese_productName;
+    public string chinese_packageName = AndroidMainfestConfig.chinese_packageName;
+    public string chinese_umentKey = AndroidMainfestConfig.chinese_umentKey;
+
+    /// <summary>
+    /// Backslash paths relative to the working directory; they assume Windows and the project root.
+    /// </summary>
+    string fpath = System.Environment.CurrentDirectory + "\\Assets\\Plugins\\Android\\AndroidManifest.xml";
+   string fpath1 = System.Environment.CurrentDirectory + "\\ProjectSettings\\ProjectSettings.asset";
+
+    public void Start()
+    {
+    }
+
+    public void init_pkg_value(string packageName, string umentKey)
+    {
+        // Each line containing the key gets the text between `android:value="` and the next quote
+        // replaced.
+        ReplaceValue(fpath, "Package_Name", "android:value=\"", "\"", packageName);
+        ReplaceValue(fpath, "UMENG_APPKEY", "android:value=\"", "\"", umentKey);
+        if (islandscape)
+        {
+            // Replaces the first quoted value after the attribute name on every matching line.
+            ReplaceValue(fpath, "android:screenOrientation", "\"", "\"", "landscape");
+        }
+        else {
+            ReplaceValue(fpath, "android:screenOrientation", "\"", "\"", "portrait");
+
+        }
+        
+    }
+
+    public void init_pkg_value1(string gamename,string company , string pacakagename)
+    {
+        ReplaceValue1(fpath1, "companyName", ": ", company);
+        ReplaceValue1(fpath1, "productName", ": ", gamename);
+        // Leading spaces narrow the match to the indented Android entry in the per-platform lists.
+        ReplaceValue1(fpath1, "    Android:", ": ", pacakagename);
+        ReplaceValue1(fpath1, "bundleVersion", ": ", "1.0");
+        ReplaceValue1(fpath1, "AndroidBundleVersionCode", ": ", "1");
+    }
+
+    public void ReplaceValue(string fpath, string bjStr, string bfStr, string afStr, string rpconent)
+    {
+        MonoBehaviour.print(rpconent);
+        string filepath = fpath;
+        if (File.Exists(filepath))
+        {
+            string[] texts = File.ReadAllLines(filepath);
+            for (int j = 0; j < texts.Length; j++)
+            {
+                if (texts[j].Contains(bjStr))
+                {
+
+                    texts[j] = replace(texts[j], bjStr, bfStr, afStr, rpconent);
+                }
+            }
+            File.WriteAllLines(filepath, texts);
+        }
+    }
+
+    public void ReplaceValue1(string fpath, string bjStr, string fgf, string rpconent)
+    {
+        MonoBehaviour.print(rpconent);
+        string filepath = fpath;
+        string aftertxt = "";
+        if (File.Exists(filepath))
+        {
+            string[] texts = File.ReadAllLines(filepath);
+            for (int j = 0; j < texts.Length; j++)
+            {
+                if (texts[j].Contains(bjStr))
+                {
+                    string[] spl=  Regex.Split(texts[j], fgf, RegexOptions.IgnoreCase);
+                    if (spl.Length > 1)
+                    {
+                        // The Android line is changed only when the previous line names
+                        // applicationIdentifier, so same-named entries in other lists stay.
+                        if (spl[0].Equals("    Android")&& aftertxt.Contains("applicationIdentifier"))
+                        {
+                            // Replace swaps every occurrence of the old value in the line, not
+                            // just the one after the separator.
+                            texts[j] = texts[j].Replace(spl[1], rpconent);
+                        }
+                        else if (texts[j]!="")
+                        {
+                            texts[j] = texts[j].Replace(spl[1], rpconent);
+
+                        }
+                    }
+                }
+                // The previous line is tracked after any edit, for the applicationIdentifier check
+                // above.
+                aftertxt = texts[j];
+            }
+
+            File.WriteAllLines(filepath, texts);
+        }
+    }
+
+
+    /// <summary>
+    /// Splits at the key, then at bfStr, then at afStr, and puts rpconent between. With key `x`,
+    /// `"` markers, `x="a"` becomes `x="b"`. A missing marker makes IndexOf -1 and Substring
+    /// throws.
+    /// </summary>
+    public string replace(string totalStr, string bjStr, string bfStr, string afStr, string rpconent)
+    {
+        int bj = totalStr.IndexOf(bjStr);
+        string s1 = totalStr.Substring(0, bj);
+        string s2 = totalStr.Substring(bj, totalStr.Length - bj);
+
+        int bf = s2.IndexOf(bfStr);
+        string s3 = s2.Substring(0, bf + bfStr.Length);
+        string s4 = s2.Substring(bf + bfStr.Length, s2.Length - (bf + bfStr.Length));
+
+        int af = s4.IndexOf(afStr);
+        string s5 = s4.Substring(0, af);
+        s5 = rpconent;
+
+        string s6 = s4.Substring(af, s4.Length - af);
+
+        string rpstr = s1 + s3 + s5 + s6;
+        return rpstr;
+    }
+
+}
