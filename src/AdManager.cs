@@ -93,6 +93,10 @@ public class ADManager : MonoBehaviour {
             isGuoNei = true;
         }
 
+        if (cleanData)
+        {
+            PlayerPrefs.DeleteAll();
+        }
 
     }
 
@@ -158,14 +162,13 @@ public class ADManager : MonoBehaviour {
             showBanner();
         }
 
-        // Automatic interstitials run only outside China, every 60 seconds; hasInsert_Seconds_time
-        // is not read here.
+        // Automatic interstitials run only outside China, every hasInsert_Seconds_time seconds.
         if (!isGuoNei)
         {
             if (hasInsert_Seconds)
             {
                 insertcount += Time.unscaledDeltaTime;
-                if (insertcount >= inserttime)
+                if (insertcount >= hasInsert_Seconds_time)
                 {
                     insertcount = 0;
                     showInsert();
@@ -175,7 +178,7 @@ public class ADManager : MonoBehaviour {
         // Keys are snapshotted because entries are removed while iterating; each action fires once
         // its time runs out.
         List<Action> key = new List<Action>(times.Keys);
-        for (int i = 0; i < times.Count; i++)
+        for (int i = 0; i < key.Count; i++)
         {
             Action ac = key[i];
             float v = times[key[i]];
@@ -257,11 +260,12 @@ public class ADManager : MonoBehaviour {
 
     int ADIndex;
     /// <summary>
-    /// Clearing action makes onVideoComplete use the ADCallback route for this request.
+    /// Clearing action and falsecb makes this request use the ADCallback route alone.
     /// </summary>
     public void showVideo(ADCallback adc, int index)
     {
         action = null;
+        falsecb = null;
         print("==showVideo==");
         ADIndex = index;
         adcallback = adc;
@@ -299,8 +303,8 @@ public class ADManager : MonoBehaviour {
     /// </summary>
     public void showVideo(Action action1, Action falsecb = null)
     {
-        // The Action route outranks any earlier ADCallback in onVideoComplete, as that field is
-        // not cleared here.
+        // Clearing adcallback makes this request use the Action route alone.
+        adcallback = null;
         action = action1;
         this.falsecb = falsecb;
         if (ggtype==0)

@@ -110,7 +110,7 @@ public class AndroidMainfestScript
                             // just the one after the separator.
                             texts[j] = texts[j].Replace(spl[1], rpconent);
                         }
-                        else if (texts[j]!="")
+                        else if (texts[j]!="" && !spl[0].Equals("    Android"))
                         {
                             texts[j] = texts[j].Replace(spl[1], rpconent);
 

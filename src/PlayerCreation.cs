@@ -54,6 +54,7 @@ public class PlayerCreation : MonoBehaviour
                     if (totalPlayerCreations <= 0)
                     {
                         StartCoroutine("ActivatingPlayers");
+                        StartCoroutine("SettingGridColliderOff");
                         this.enabled = false;
                     }
 
