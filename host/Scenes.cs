@@ -51,9 +51,10 @@ public static class Scenes
         return sprites;
     }
 
-    static GameObject Panel(string name, Transform parent, out Image tag, out Image smiley)
+    static GameObject Panel(string name, string title, Transform parent, out Image tag, out Image smiley)
     {
         GameObject panel = Make(name, parent, typeof(RectTransform));
+        Label("Title", panel.transform, title);
         tag = Make("Tag", panel.transform, typeof(RectTransform)).AddComponent<Image>();
         smiley = Make("Smiley", panel.transform, typeof(RectTransform)).AddComponent<Image>();
         panel.SetActive(false);
@@ -125,13 +126,13 @@ public static class Scenes
         ui.ingame = Make("Ingame", ui.transform, typeof(RectTransform));
         ui.ingame.SetActive(false);
 
-        LevelComplete complete = Panel("LevelComplete", ui.transform, out Image tag, out Image smiley).AddComponent<LevelComplete>();
+        LevelComplete complete = Panel("LevelComplete", "过关", ui.transform, out Image tag, out Image smiley).AddComponent<LevelComplete>();
         complete.mytag = tag;
         complete.mysmiley = smiley;
         complete.tags = Blanks(2);
         complete.smileys = Blanks(2);
         ui.levelcomplete = complete.gameObject;
-        LevelFail fail = Panel("LevelFail", ui.transform, out tag, out smiley).AddComponent<LevelFail>();
+        LevelFail fail = Panel("LevelFail", "失败", ui.transform, out tag, out smiley).AddComponent<LevelFail>();
         fail.mytag = tag;
         fail.mysmiley = smiley;
         fail.tags = Blanks(2);

@@ -9,11 +9,12 @@ using Xunit;
 /// <summary>Runs the game as the host does, in a fresh working directory, and keeps what it prints.</summary>
 static class Play
 {
+    public static readonly string Dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
     static Play()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        Directory.SetCurrentDirectory(dir);
+        Directory.CreateDirectory(Dir);
+        Directory.SetCurrentDirectory(Dir);
     }
 
     /// <summary>Boots the host at a scene with the given settings; PlayerPrefs are cleared unless kept.</summary>
