@@ -2,6 +2,7 @@
 // and turns commands from standard input into taps, button clicks and waits; `show` prints the screen as text.
 // PlayerPrefs last between runs in playerprefs.txt in the working directory.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -14,6 +15,8 @@ public static class Host
 
     public static void Main(string[] args)
     {
+        // Numbers are read and printed the same whatever the locale; LANG still sets the system language.
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         if (args.Length == 2 && args[0] == "android")
         {
             Android(args[1] == "cn");
