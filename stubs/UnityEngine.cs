@@ -302,9 +302,10 @@ namespace UnityEngine
         {
             hitInfo = default;
             float best = maxDistance;
+            direction = direction.normalized;
             foreach (BoxCollider box in PlayerLoop.Active().SelectMany(g => g.components).OfType<BoxCollider>().Where(b => b.enabled))
             {
-                if (box.Entry(origin, direction.normalized) is float d && d <= best)
+                if (box.Entry(origin, direction) is float d && d <= best)
                 {
                     best = d;
                     hitInfo.collider = box;
@@ -600,7 +601,7 @@ namespace UnityEngine
             {
                 string scene = nextScene;
                 nextScene = null;
-                foreach (GameObject g in objects.Where(g => g.transform.parentT is null && !g.kept).ToList())
+                foreach (GameObject g in SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
                 {
                     Kill(g);
                 }
