@@ -102,7 +102,7 @@ public class ADManager : MonoBehaviour {
 
     public void setTimeOut(System.Action acb, float time)
     {
-        times.Add(acb, time);
+        times[acb] = time;
     }
 
     void Start()
@@ -176,7 +176,7 @@ public class ADManager : MonoBehaviour {
             }
         }
         // Keys are snapshotted because entries are removed while iterating; each action fires once
-        // its time runs out.
+        // its time runs out, and is removed before it runs, so it can set itself again.
         List<Action> key = new List<Action>(times.Keys);
         for (int i = 0; i < key.Count; i++)
         {
@@ -185,8 +185,8 @@ public class ADManager : MonoBehaviour {
             times[ac] -= Time.unscaledDeltaTime;
             if (times[key[i]] <= 0)
             {
-                key[i]();
                 times.Remove(key[i]);
+                key[i]();
             }
         }
 

@@ -10,7 +10,8 @@ public class FileManager : MonoBehaviour
     public static Dictionary<string, string> addht = new Dictionary<string, string>();
     public static void addRootText(GameObject gopart)
     {
-        // Called at the start of text collection to clear the old dump file.
+        // Called at the start of text collection to clear the old dump file and the texts it held.
+        addht.Clear();
         string filePath = @"E:/languageconfig.txt";
         if (System.IO.File.Exists(filePath))
         {
@@ -31,7 +32,7 @@ public class FileManager : MonoBehaviour
             if (tex)
             {
                 string tstr = tex.text;
-                // Each distinct text is written once per session, and numbers are skipped since
+                // Each distinct text is written once per dump, and numbers are skipped since
                 // they need no translation.
                 if (!addht.ContainsKey(tstr)&& !IsNumeric(tstr))
                 {

@@ -85,8 +85,12 @@ public class Grid : MonoBehaviour
 
 	private void WaveEffect()
 	{
-		// Kills the previous wave's tweens so the new targets are not contested.
-		DOTween.KillAll();
+		// Kills the previous wave's tweens so the new targets are not contested; the result panels'
+		// tweens run on.
+		foreach (GameObject cube in GameManager.instance.allcubes)
+		{
+			cube.transform.DOKill();
+		}
 		GameManager.instance.GettingAllCubes();
 		List<GameObject> allcubes = GameManager.instance.allcubes;
 		// Alternates between every third cube low and even-indexed cubes low.

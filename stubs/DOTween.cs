@@ -54,7 +54,7 @@ namespace DG.Tweening
 
     public static class DOTween
     {
-        static readonly List<Tween> tweens = new List<Tween>();
+        internal static readonly List<Tween> tweens = new List<Tween>();
         static DOTweenComponent updater;
 
         public static void KillAll() => tweens.Clear();
@@ -92,6 +92,8 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
+        public static void DOKill(this Component target) => DOTween.tweens.RemoveAll(t => ReferenceEquals(t.target, target));
+
         public static Tween DOFieldOfView(this Camera target, float endValue, float duration)
         {
             float start = target.fieldOfView;

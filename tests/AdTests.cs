@@ -94,6 +94,13 @@ public class AdTests
         Assert.Equal(1, b);
         Play.Run("wait 1");
         Assert.Equal((1, 1), (a, b));
+
+        System.Action again = null;
+        again = () => { if (++a < 4) Ad.setTimeOut(again, 0.5f); };
+        Ad.setTimeOut(again, 0.5f);
+        Ad.setTimeOut(again, 0.5f);
+        Play.Run("wait 2");
+        Assert.Equal(4, a);
     }
 
     [Fact]

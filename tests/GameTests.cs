@@ -126,13 +126,17 @@ public class GameTests
         Assert.Contains(complete.mytag.sprite, complete.tags);
         Assert.Contains(complete.mysmiley.sprite, complete.smileys);
         Assert.Equal(5, PlayerPrefs.GetInt("level"));
-        Assert.NotEqual(0, complete.mysmiley.GetComponent<RectTransform>().anchoredPosition.y);
+        Vector2 jump = complete.mysmiley.GetComponent<RectTransform>().anchoredPosition;
+        Play.Run("wait 0.25");
+        Assert.NotEqual(jump, complete.mysmiley.GetComponent<RectTransform>().anchoredPosition);
 
         Play.Boot("4");
         Play.Run("click TapToPlay", "tap 0 0", "tap 1 0", "tap 0 1", "wait 10");
         Assert.Contains(LevelFail.instance.mysmiley.sprite, LevelFail.instance.smileys);
         Assert.Equal(0, PlayerPrefs.GetInt("level"));
-        Assert.NotEqual(1f, LevelFail.instance.mysmiley.transform.localScale.x);
+        Vector3 shake = LevelFail.instance.mysmiley.transform.localScale;
+        Play.Run("wait 0.25");
+        Assert.NotEqual(shake, LevelFail.instance.mysmiley.transform.localScale);
     }
 
     [Theory]

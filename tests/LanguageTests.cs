@@ -94,10 +94,11 @@ public class LanguageTests
         System.Environment.SetEnvironmentVariable("PRINT_TEXTS", "1");
         try
         {
+            string[] texts = { "{\"1.0\",\"\",\"关卡\"},", "{\"1.0\",\"\",\"点击开始\"},", "{\"1.0\",\"\",\"过关\"},", "{\"1.0\",\"\",\"失败\"}," };
             Play.Boot("1");
-            Assert.Equal(new[] { "{\"1.0\",\"\",\"关卡\"},", "{\"1.0\",\"\",\"点击开始\"},", "{\"1.0\",\"\",\"过关\"},", "{\"1.0\",\"\",\"失败\"}," }, File.ReadAllLines(file));
+            Assert.Equal(texts, File.ReadAllLines(file));
             Play.Boot("1");
-            Assert.False(File.Exists(file));
+            Assert.Equal(texts, File.ReadAllLines(file));
             Play.Boot("Demo");
             Assert.False(File.Exists(file));
         }
