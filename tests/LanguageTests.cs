@@ -90,7 +90,6 @@ public class LanguageTests
         string file = "E:/languageconfig.txt";
         Directory.CreateDirectory("E:");
         File.WriteAllText(file, "old\n");
-        FileManager.addht.Clear();
         System.Environment.SetEnvironmentVariable("PRINT_TEXTS", "1");
         try
         {
