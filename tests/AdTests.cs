@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Ads and billing, J9–J14, through ADManager, PayManager and Demo as the host makes them.</summary>
+/// <summary>Ads and billing, through ADManager, PayManager and Demo as the host makes them.</summary>
 public class AdTests
 {
     class Recorder : ADCallback

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The level game, J1–J8, through the host's scenes.</summary>
+/// <summary>The level game, through the host's scenes.</summary>
 public class GameTests
 {
     static Transform[] Cubes(string side) => Play.Find(side).transform.Cast<Transform>().ToArray();

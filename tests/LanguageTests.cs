@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Language, J15 and J16, through LanguageManager and its users in the host's level scene.</summary>
+/// <summary>Language and text collection, through LanguageManager and its users in the host's level scene.</summary>
 public class LanguageTests
 {
     static GameObject UI(string path)

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The level tools and the Android build settings, J17–J19.</summary>
+/// <summary>The level tools and the Android build settings.</summary>
 public class ToolTests
 {
     [Fact]
