@@ -40,7 +40,7 @@ public static class Host
     /// <summary>What the editor's menu does: writes the overseas or the Chinese values into the manifest and the project settings.</summary>
     public static void Android(bool chinese)
     {
-        AndroidMainfestScript script = AndroidMainfestScript.getInstance();
+        AndroidManifestScript script = AndroidManifestScript.getInstance();
         if (chinese)
         {
             script.init_pkg_value(script.chinese_packageName, script.chinese_umentKey);

@@ -53,14 +53,14 @@ public class ToolTests
         string settings = Play.Dir + "\\ProjectSettings\\ProjectSettings.asset";
         File.Copy(Path.Combine(repo, "Assets/Plugins/Android/AndroidManifest.xml"), manifest, true);
         File.Copy(Path.Combine(repo, "ProjectSettings/ProjectSettings.asset"), settings, true);
-        AndroidMainfestScript.getInstance().islandscape = landscape;
+        AndroidManifestScript.getInstance().islandscape = landscape;
         try
         {
             Play.Output(() => Host.Android(chinese));
         }
         finally
         {
-            AndroidMainfestScript.getInstance().islandscape = false;
+            AndroidManifestScript.getInstance().islandscape = false;
         }
         string xml = File.ReadAllText(manifest);
         Assert.Contains("android:name=\"Package_Name\" android:value=\"" + package + "\"", xml);

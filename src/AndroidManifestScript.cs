@@ -2,16 +2,16 @@ using System.Text.RegularExpressions;
 using System.IO;
 using UnityEngine;
 
-public class AndroidMainfestScript
+public class AndroidManifestScript
 {
 
-    private static AndroidMainfestScript _instance;
+    private static AndroidManifestScript _instance;
 
-    public static AndroidMainfestScript getInstance()
+    public static AndroidManifestScript getInstance()
     {
         if (_instance == null)
         {
-            _instance = new AndroidMainfestScript();
+            _instance = new AndroidManifestScript();
         }
         return _instance;
     }
@@ -19,16 +19,16 @@ public class AndroidMainfestScript
     /// <summary>
     /// Copied from the config when the singleton is built, so later config changes are not seen.
     /// </summary>
-    public bool islandscape = AndroidMainfestConfig.islandscape;
-    public string companeName = AndroidMainfestConfig.companeName;
-    public string productName = AndroidMainfestConfig.productName;
-    public string packageName = AndroidMainfestConfig.packageName;
-    public string umentKey = AndroidMainfestConfig.umentKey;
+    public bool islandscape = AndroidManifestConfig.islandscape;
+    public string companeName = AndroidManifestConfig.companeName;
+    public string productName = AndroidManifestConfig.productName;
+    public string packageName = AndroidManifestConfig.packageName;
+    public string umentKey = AndroidManifestConfig.umentKey;
 
 
-    public string chinese_productName = AndroidMainfestConfig.chinese_productName;
-    public string chinese_packageName = AndroidMainfestConfig.chinese_packageName;
-    public string chinese_umentKey = AndroidMainfestConfig.chinese_umentKey;
+    public string chinese_productName = AndroidManifestConfig.chinese_productName;
+    public string chinese_packageName = AndroidManifestConfig.chinese_packageName;
+    public string chinese_umentKey = AndroidManifestConfig.chinese_umentKey;
 
     /// <summary>
     /// Backslash paths relative to the working directory; they assume Windows and the project root.

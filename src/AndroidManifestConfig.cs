@@ -1,7 +1,7 @@
 /// <summary>
-/// Build values written into the manifest and project settings by AndroidMainfestScript.
+/// Build values written into the manifest and project settings by AndroidManifestScript.
 /// </summary>
-public class AndroidMainfestConfig  {
+public class AndroidManifestConfig  {
 
     public static bool islandscape = false;
 
