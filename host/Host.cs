@@ -43,13 +43,13 @@ public static class Host
         AndroidManifestScript script = AndroidManifestScript.getInstance();
         if (chinese)
         {
-            script.init_pkg_value(script.chinese_packageName, script.chinese_umentKey);
-            script.init_pkg_value1(script.chinese_productName, script.companeName, script.chinese_packageName);
+            script.init_pkg_value(script.chinese_packageName, script.chinese_umengKey);
+            script.init_pkg_value1(script.chinese_productName, script.companyName, script.chinese_packageName);
         }
         else
         {
-            script.init_pkg_value(script.packageName, script.umentKey);
-            script.init_pkg_value1(script.productName, script.companeName, script.packageName);
+            script.init_pkg_value(script.packageName, script.umengKey);
+            script.init_pkg_value1(script.productName, script.companyName, script.packageName);
         }
     }
 

@@ -5,14 +5,14 @@ public class AndroidManifestConfig  {
 
     public static bool islandscape = false;
 
-    public static string companeName = "aaaaaaaaaaa";
+    public static string companyName = "aaaaaaaaaaa";
     public static string productName = "aaaaaaaaaaa";
     public static string packageName = "com.misatra.wdjmwj";
-    public static string umentKey = "aaaaaaaaaaa";
+    public static string umengKey = "aaaaaaaaaaa";
 
 
     public static string chinese_productName = "aaaaaaaaaaa";
     public static string chinese_packageName = "aaaaaaaaaaa";
-    public static string chinese_umentKey = "aaaaaaaaaaa";
+    public static string chinese_umengKey = "aaaaaaaaaaa";
 
 }

@@ -20,15 +20,15 @@ public class AndroidManifestScript
     /// Copied from the config when the singleton is built, so later config changes are not seen.
     /// </summary>
     public bool islandscape = AndroidManifestConfig.islandscape;
-    public string companeName = AndroidManifestConfig.companeName;
+    public string companyName = AndroidManifestConfig.companyName;
     public string productName = AndroidManifestConfig.productName;
     public string packageName = AndroidManifestConfig.packageName;
-    public string umentKey = AndroidManifestConfig.umentKey;
+    public string umengKey = AndroidManifestConfig.umengKey;
 
 
     public string chinese_productName = AndroidManifestConfig.chinese_productName;
     public string chinese_packageName = AndroidManifestConfig.chinese_packageName;
-    public string chinese_umentKey = AndroidManifestConfig.chinese_umentKey;
+    public string chinese_umengKey = AndroidManifestConfig.chinese_umengKey;
 
     /// <summary>
     /// Backslash paths relative to the working directory; they assume Windows and the project root.
@@ -40,12 +40,12 @@ public class AndroidManifestScript
     {
     }
 
-    public void init_pkg_value(string packageName, string umentKey)
+    public void init_pkg_value(string packageName, string umengKey)
     {
         // Each line containing the key gets the text between `android:value="` and the next quote
         // replaced.
         ReplaceValue(fpath, "Package_Name", "android:value=\"", "\"", packageName);
-        ReplaceValue(fpath, "UMENG_APPKEY", "android:value=\"", "\"", umentKey);
+        ReplaceValue(fpath, "UMENG_APPKEY", "android:value=\"", "\"", umengKey);
         if (islandscape)
         {
             // Replaces the first quoted value after the attribute name on every matching line.
@@ -58,81 +58,79 @@ public class AndroidManifestScript
         
     }
 
-    public void init_pkg_value1(string gamename,string company , string pacakagename)
+    public void init_pkg_value1(string gamename,string company , string packageName)
     {
         ReplaceValue1(fpath1, "companyName", ": ", company);
         ReplaceValue1(fpath1, "productName", ": ", gamename);
         // Leading spaces narrow the match to the indented Android entry in the per-platform lists.
-        ReplaceValue1(fpath1, "    Android:", ": ", pacakagename);
+        ReplaceValue1(fpath1, "    Android:", ": ", packageName);
         ReplaceValue1(fpath1, "bundleVersion", ": ", "1.0");
         ReplaceValue1(fpath1, "AndroidBundleVersionCode", ": ", "1");
     }
 
-    public void ReplaceValue(string fpath, string bjStr, string bfStr, string afStr, string rpconent)
+    public void ReplaceValue(string fpath, string bjStr, string bfStr, string afStr, string replacement)
     {
-        MonoBehaviour.print(rpconent);
-        string filepath = fpath;
-        if (File.Exists(filepath))
+        MonoBehaviour.print(replacement);
+        if (File.Exists(fpath))
         {
-            string[] texts = File.ReadAllLines(filepath);
+            string[] texts = File.ReadAllLines(fpath);
             for (int j = 0; j < texts.Length; j++)
             {
                 if (texts[j].Contains(bjStr))
                 {
 
-                    texts[j] = replace(texts[j], bjStr, bfStr, afStr, rpconent);
+                    texts[j] = replace(texts[j], bjStr, bfStr, afStr, replacement);
                 }
             }
-            File.WriteAllLines(filepath, texts);
+            File.WriteAllLines(fpath, texts);
         }
     }
 
-    public void ReplaceValue1(string fpath, string bjStr, string fgf, string rpconent)
+    public void ReplaceValue1(string fpath, string bjStr, string separator, string replacement)
     {
-        MonoBehaviour.print(rpconent);
-        string filepath = fpath;
-        string aftertxt = "";
-        if (File.Exists(filepath))
+        MonoBehaviour.print(replacement);
+        string previousLine = "";
+        if (File.Exists(fpath))
         {
-            string[] texts = File.ReadAllLines(filepath);
+            string[] texts = File.ReadAllLines(fpath);
             for (int j = 0; j < texts.Length; j++)
             {
                 if (texts[j].Contains(bjStr))
                 {
-                    string[] spl=  Regex.Split(texts[j], fgf, RegexOptions.IgnoreCase);
+                    string[] spl=  Regex.Split(texts[j], separator, RegexOptions.IgnoreCase);
                     if (spl.Length > 1)
                     {
                         // The Android line is changed only when the previous line names
                         // applicationIdentifier, so same-named entries in other lists stay.
-                        if (spl[0].Equals("    Android")&& aftertxt.Contains("applicationIdentifier"))
+                        if (spl[0].Equals("    Android")&& previousLine.Contains("applicationIdentifier"))
                         {
                             // Replace swaps every occurrence of the old value in the line, not
                             // just the one after the separator.
-                            texts[j] = texts[j].Replace(spl[1], rpconent);
+                            texts[j] = texts[j].Replace(spl[1], replacement);
                         }
                         else if (texts[j]!="" && !spl[0].Equals("    Android"))
                         {
-                            texts[j] = texts[j].Replace(spl[1], rpconent);
+                            texts[j] = texts[j].Replace(spl[1], replacement);
 
                         }
                     }
                 }
                 // The previous line is tracked after any edit, for the applicationIdentifier check
                 // above.
-                aftertxt = texts[j];
+                previousLine = texts[j];
             }
 
-            File.WriteAllLines(filepath, texts);
+            File.WriteAllLines(fpath, texts);
         }
     }
 
 
     /// <summary>
-    /// Splits at the key, then at bfStr, then at afStr, and puts rpconent between. With key `x`,
+    /// Splits at the key, then at bfStr, then at afStr, and puts replacement between. With key `x`,
     /// `"` markers, `x="a"` becomes `x="b"`. A missing marker makes IndexOf -1 and Substring
     /// throws.
     /// </summary>
-    public string replace(string totalStr, string bjStr, string bfStr, string afStr, string rpconent)
+    public string replace(string totalStr, string bjStr, string bfStr, string afStr, string replacement)
     {
         int bj = totalStr.IndexOf(bjStr);
         string s1 = totalStr.Substring(0, bj);
@@ -143,12 +141,9 @@ public class AndroidManifestScript
         string s4 = s2.Substring(bf + bfStr.Length, s2.Length - (bf + bfStr.Length));
 
         int af = s4.IndexOf(afStr);
-        string s5 = s4.Substring(0, af);
-        s5 = rpconent;
+        string s5 = s4.Substring(af, s4.Length - af);
 
-        string s6 = s4.Substring(af, s4.Length - af);
-
-        string rpstr = s1 + s3 + s5 + s6;
+        string rpstr = s1 + s3 + replacement + s5;
         return rpstr;
     }
 
