@@ -16,7 +16,7 @@ public class ADManager : MonoBehaviour {
     public bool cleanData = false;
 
     [HideInInspector]
-    public string calssl = "com.game.common.UnityMainActivity";
+    public string activityClass = "com.game.common.UnityMainActivity";
 
     [Tooltip("广告策略，海外版会自动设置固定3")]
     public int ggtype;
@@ -130,10 +130,9 @@ public class ADManager : MonoBehaviour {
         banerobj = transform.Find("Canvas").Find("ADTest").Find("bannerTest").gameObject;
         videoobj = transform.Find("Canvas").Find("ADTest").Find("videoTest").gameObject;
         entergameCenter = transform.Find("Canvas").Find("ADTest").Find("gameCenterDialog").gameObject;
-        int wi = Screen.height;
         float hei = banerobj.GetComponent<RectTransform>().rect.height;
         // Moves the banner placeholder so its bottom edge sits at the screen bottom.
-        banerobj.transform.position = new Vector3(banerobj.transform.position.x, 0 + hei / 2, banerobj.transform.position.z);
+        banerobj.transform.position = new Vector3(banerobj.transform.position.x, hei / 2, banerobj.transform.position.z);
         if (isGuoNei)
         {
             Invoke("logo", 2.5f);
@@ -181,12 +180,11 @@ public class ADManager : MonoBehaviour {
         for (int i = 0; i < key.Count; i++)
         {
             Action ac = key[i];
-            float v = times[key[i]];
             times[ac] -= Time.unscaledDeltaTime;
-            if (times[key[i]] <= 0)
+            if (times[ac] <= 0)
             {
-                times.Remove(key[i]);
-                key[i]();
+                times.Remove(ac);
+                ac();
             }
         }
 
@@ -200,7 +198,7 @@ public class ADManager : MonoBehaviour {
     public void enterVivoGameCenter(System.Action succcb)
     {
         evgcsuccb = succcb;
-        AndroidJavaClass jc = new AndroidJavaClass(calssl);
+        AndroidJavaClass jc = new AndroidJavaClass(activityClass);
         jc.CallStatic("enterVivoGameCenter");
     }
 
@@ -235,7 +233,7 @@ public class ADManager : MonoBehaviour {
         }
         insertTimeCount = insertTimeLimit;
         print("==showInsert==");
-        AndroidJavaClass jc = new AndroidJavaClass(calssl);
+        AndroidJavaClass jc = new AndroidJavaClass(activityClass);
         jc.CallStatic("showInsert");
 
     }
@@ -253,7 +251,7 @@ public class ADManager : MonoBehaviour {
             return;
         }
         print("==showBanner==");
-        AndroidJavaClass jc = new AndroidJavaClass(calssl);
+        AndroidJavaClass jc = new AndroidJavaClass(activityClass);
         jc.CallStatic("showBanner");
     }
     ADCallback adcallback;
@@ -282,20 +280,20 @@ public class ADManager : MonoBehaviour {
             onVideoComplete();
             return;
         }
-        AndroidJavaClass jc = new AndroidJavaClass(calssl);
+        AndroidJavaClass jc = new AndroidJavaClass(activityClass);
         jc.CallStatic("showVideo");
     }
-    public void yizc()
+    public void yszc()
     {
         print("==yszc==");
-        AndroidJavaClass jc = new AndroidJavaClass(calssl);
+        AndroidJavaClass jc = new AndroidJavaClass(activityClass);
         jc.CallStatic("yszc");
     }
 
     public void more()
     {
         print("==more==");
-        AndroidJavaClass jc = new AndroidJavaClass(calssl);
+        AndroidJavaClass jc = new AndroidJavaClass(activityClass);
         jc.CallStatic("more");
     }
     /// <summary>
@@ -319,7 +317,7 @@ public class ADManager : MonoBehaviour {
             return;
         }
         print("==showVideo==");
-        AndroidJavaClass jc = new AndroidJavaClass(calssl);
+        AndroidJavaClass jc = new AndroidJavaClass(activityClass);
         jc.CallStatic("showVideo");
     }
 
@@ -335,14 +333,14 @@ public class ADManager : MonoBehaviour {
         }
     }
     Action exitcb;
-    public void reigstExitCb(Action ecb)
+    public void registerExitCb(Action ecb)
     {
         exitcb = ecb;
     }
     public void exitGame()
     {
         showInsert();
-        AndroidJavaClass jc = new AndroidJavaClass(calssl);
+        AndroidJavaClass jc = new AndroidJavaClass(activityClass);
         jc.CallStatic("exitGame");
     }
 
@@ -369,7 +367,7 @@ public class ADManager : MonoBehaviour {
 
     public void androidToast(string str)
     {
-        AndroidJavaClass jc = new AndroidJavaClass(calssl);
+        AndroidJavaClass jc = new AndroidJavaClass(activityClass);
         jc.CallStatic("androidToast",str);
     }
     /// <summary>

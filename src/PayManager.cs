@@ -7,7 +7,7 @@ using System;
 public class PayManager : MonoBehaviour {
 
     [HideInInspector]
-    public string calssl = "com.game.common.UnityMainActivity";
+    public string activityClass = "com.game.common.UnityMainActivity";
 
     public static PayManager _instance;
 
@@ -46,7 +46,7 @@ public class PayManager : MonoBehaviour {
         payId = id;
         paySuccesscb = succcb;
         payFailedcb = failcb;
-        AndroidJavaClass jc = new AndroidJavaClass(calssl);
+        AndroidJavaClass jc = new AndroidJavaClass(activityClass);
         jc.CallStatic("pay", id, price, desc);
     }
 

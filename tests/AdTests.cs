@@ -151,12 +151,12 @@ public class AdTests
     {
         Play.Boot("GridCreation");
         bool exited = false, entered = false;
-        Ad.reigstExitCb(() => exited = true);
+        Ad.registerExitCb(() => exited = true);
         Assert.Contains("[activity] exitGame", Play.Output(Ad.exitGame));
         Assert.Contains("[activity] enterVivoGameCenter", Play.Output(() => Ad.enterVivoGameCenter(() => entered = true)));
         Assert.True(exited && entered);
         Assert.Contains("[activity] more", Play.Output(Ad.more));
-        Assert.Contains("[activity] yszc", Play.Output(Ad.yizc));
+        Assert.Contains("[activity] yszc", Play.Output(Ad.yszc));
     }
 
     [Fact]
