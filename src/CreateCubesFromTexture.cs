@@ -48,7 +48,7 @@ public class CreateCubesFromTexture : MonoBehaviour
                 // share it.
                 if (!palette.ContainsKey(pixel))
                 {
-                    cubeRenderer.material.color = (Color)pixel;
+                    cubeRenderer.material.color = pixel;
                     palette.Add(pixel, cubeRenderer.sharedMaterial);
                 }
                 else
@@ -56,11 +56,11 @@ public class CreateCubesFromTexture : MonoBehaviour
                     cubeRenderer.sharedMaterial = palette[pixel];
                 }
                 // Black cubes are removed only after their material is stored in the palette.
-                if ((Color)pixel == Color.black)
+                if (pixel == Color.black)
                 {
                     Object.DestroyImmediate(cubeRenderer.gameObject);
                 }
-                if ((Color)pixel == new Color(80f / 255f, 80f / 255f, 80f / 255f, 1f))
+                if (pixel == new Color(80f / 255f, 80f / 255f, 80f / 255f, 1f))
                 {
                     // This changes the shared material, so every cube of this grey turns green.
                     cubeRenderer.sharedMaterial.color = Color.green;

@@ -68,7 +68,7 @@ public class Grid : MonoBehaviour
 			{
 				// Disabled MultiplerAnimation components still count. With 11 of them plus one
 				// over 49 cells, 12/49 = 24.49, which rounds to 24.
-				int tempNum = Mathf.RoundToInt((float)(mainObjects[i].GetComponentsInChildren<MultiplerAnimation>().Length + 1) / (float)gridObj.Count * 100f);
+				int tempNum = Mathf.RoundToInt((float)(mainObjects[i].GetComponentsInChildren<MultiplerAnimation>().Length + 1) / gridObj.Count * 100f);
 				mainObjects[i].GetComponent<MainParent>().thisPlayerPercentage = tempNum;
 				Vector3 pos = mainObjects[i].GetComponent<MainParent>().mainPlayer.transform.position;
 				GameObject tempBubbleTop = Object.Instantiate<GameObject>(bubblePop);

@@ -22,7 +22,7 @@ public class GridCreation : MonoBehaviour
 		{
 			for (int j = 0; j < 7; j++)
 			{
-				GameObject gridCube = Object.Instantiate<GameObject>(cube, new Vector3((float)i, 0f, (float)j), Quaternion.identity);
+				GameObject gridCube = Object.Instantiate<GameObject>(cube, new Vector3(i, 0f, j), Quaternion.identity);
 				gridCube.name = "Grid " + i + j;
 				grid.Add(gridCube);
 			}

@@ -56,7 +56,7 @@ public class MultiplerAnimation : MonoBehaviour
 		// grid.
 		for (int i = 0; i < 90; i += speed)
 		{
-			objTransform.RotateAround(point, axis, (float)speed);
+			objTransform.RotateAround(point, axis, speed);
 			yield return null;
 		}
 		Resetting();
@@ -73,7 +73,7 @@ public class MultiplerAnimation : MonoBehaviour
 		// pivots above.
 		transform.rotation = Quaternion.identity;
 		// Rounding removes float drift, so the next pivots and rays stay on integer cells.
-		transform.position = new Vector3((float)Mathf.RoundToInt(transform.position.x), (float)Mathf.RoundToInt(transform.position.y), (float)Mathf.RoundToInt(transform.position.z));
+		transform.position = new Vector3(Mathf.RoundToInt(transform.position.x), Mathf.RoundToInt(transform.position.y), Mathf.RoundToInt(transform.position.z));
 	}
 
 	private void CastingRayinDirection()
