@@ -25,10 +25,10 @@ public class FileManager : MonoBehaviour
     public static void partText(GameObject gopart)
     {
         // The true argument includes inactive children, so hidden panels are collected too.
-        Transform[] dta = gopart.transform.GetComponentsInChildren<Transform>(true);
-        for (int i = 0; i < dta.Length; i++)
+        Transform[] transforms = gopart.transform.GetComponentsInChildren<Transform>(true);
+        for (int i = 0; i < transforms.Length; i++)
         {
-            Text tex = dta[i].GetComponent<Text>();
+            Text tex = transforms[i].GetComponent<Text>();
             if (tex)
             {
                 string tstr = tex.text;

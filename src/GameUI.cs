@@ -61,12 +61,12 @@ public class GameUI : MonoBehaviour
 		Grid.instance.CancelInvoke();
 		DOTween.KillAll();
 		// Scene names must be level numbers. From scene "15" the next is 16, which wraps to 1.
-		int num = int.Parse(SceneManager.GetActiveScene().name) + 1;
-		if (num.ToString() == "16")
+		int nextLevel = int.Parse(SceneManager.GetActiveScene().name) + 1;
+		if (nextLevel == 16)
 		{
-			num = 1;
+			nextLevel = 1;
 		}
-		Loading.levelToBeLoaded = num;
+		Loading.levelToBeLoaded = nextLevel;
 		SceneManager.LoadScene("LoadingScene");
 	}
 

@@ -68,13 +68,13 @@ public class Grid : MonoBehaviour
 			{
 				// Disabled MultiplerAnimation components still count. With 11 of them plus one
 				// over 49 cells, 12/49 = 24.49, which rounds to 24.
-				int tempNum = Mathf.RoundToInt((float)(mainObjects[i].GetComponentsInChildren<MultiplerAnimation>().Length + 1) / gridObj.Count * 100f);
-				mainObjects[i].GetComponent<MainParent>().thisPlayerPercentage = tempNum;
+				int percentage = Mathf.RoundToInt((float)(mainObjects[i].GetComponentsInChildren<MultiplerAnimation>().Length + 1) / gridObj.Count * 100f);
+				mainObjects[i].GetComponent<MainParent>().thisPlayerPercentage = percentage;
 				Vector3 pos = mainObjects[i].GetComponent<MainParent>().mainPlayer.transform.position;
 				GameObject tempBubbleTop = Object.Instantiate<GameObject>(bubblePop);
 				tempBubbleTop.transform.position = new Vector3(pos.x, pos.y + 1.5f, pos.z);
 				tempBubbleTop.transform.eulerAngles = new Vector3(50f, 0f, 0f);
-				tempBubbleTop.GetComponent<FillBubbleTop>().percentage = tempNum;
+				tempBubbleTop.GetComponent<FillBubbleTop>().percentage = percentage;
 				mainObjects[i].GetComponent<MainParent>().fillBubble = tempBubbleTop;
 			}
 			// Waves every 0.5 s until Next cancels them.

@@ -6,11 +6,11 @@ public class InertEnable : MonoBehaviour
     /// Static count of enables across all instances and scenes; interstitials begin only after
     /// startAdtime enables.
     /// </summary>
-    static int intime = 0;
+    static int enableCount = 0;
     public bool isdelay;
     private void OnEnable()
     {
-        intime++;
+        enableCount++;
         if (isdelay)
         {
             Invoke("iv", 0.01f);
@@ -23,8 +23,8 @@ public class InertEnable : MonoBehaviour
 
     void iv()
     {
-        print(gameObject.name + "==onenable" + intime);
-        if (intime > ADManager._instance.startAdtime)
+        print(gameObject.name + "==onenable" + enableCount);
+        if (enableCount > ADManager._instance.startAdtime)
         {
             ADManager._instance.showInsert();
         }

@@ -31,8 +31,8 @@ public class LevelComplete : MonoBehaviour
 		// Jumps to y -350 and back forever, while the rotation also loops.
 		mysmiley.GetComponent<RectTransform>().DOJumpAnchorPos(new Vector2(mysmiley.GetComponent<RectTransform>().anchoredPosition.x, -350f), 2f, 1, 0.5f).SetLoops(-1, LoopType.Yoyo);
 		mysmiley.GetComponent<RectTransform>().DORotate(new Vector3(0f, 0f, -18f), 1f).SetLoops(-1, LoopType.Yoyo);
-		int num = int.Parse(SceneManager.GetActiveScene().name);
+		int level = int.Parse(SceneManager.GetActiveScene().name);
 		// Stores the next level. From scene "3" it stores 4.
-		PlayerPrefs.SetInt("level", num + 1);
+		PlayerPrefs.SetInt("level", level + 1);
 	}
 }

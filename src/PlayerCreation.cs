@@ -117,9 +117,7 @@ public class PlayerCreation : MonoBehaviour
         // Waits 5 seconds, then strips every grid collider before the percentage is calculated.
         yield return new WaitForSeconds(5);
 
-        List<GameObject> gridObj = new List<GameObject>();
-
-        gridObj = Grid.instance.gridObj;
+        List<GameObject> gridObj = Grid.instance.gridObj;
 
         for (int i = 0; i < gridObj.Count; i++)
         {
